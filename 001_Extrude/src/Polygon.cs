@@ -24,7 +24,7 @@ namespace Extrude
             Materials[0].DiffuseColor = new Vector4(0.0, 0.0, 1.0, 1.0);
             Materials[0].LineWidth = 1.0;
             Materials[0].PointSize = 4.0;
-            Materials[0].Pass = RenderPass.Opaque;
+            Materials[0].Pass = RenderPass.Solid;
 
             Materials.Add(new Material(GraphicsSystem));
 
@@ -34,7 +34,7 @@ namespace Extrude
             Materials[1].DiffuseColor = new Vector4(0.0, 0.0, 1.0, 1.0);
             Materials[1].LineWidth = 1.0;
             Materials[1].PointSize = 4.0;
-            Materials[1].Pass = RenderPass.Opaque;
+            Materials[1].Pass = RenderPass.Solid;
         }
 
         /// <summary>

@@ -341,7 +341,7 @@ namespace Extrude
 			Materials[0].BlendEnabled = false;
 			Materials[0].DiffuseColor = new Vector4(0.5, 0.5, 0.5, 1.0);
 			Materials[0].GeometryBuffer = buffer;
-			Materials[0].Pass = RenderPass.Normal;
+			Materials[0].Pass = RenderPass.Solid;
 
 			// Create x-z axis lines.
 			var axis = new SceneNode(GraphicsSystem);
@@ -361,7 +361,7 @@ namespace Extrude
 			axis.Materials[0].LineWidth = 2;
 			axis.Materials[0].DiffuseColor = new Vector4(1.0, 0.5, 0.0, 1.0);
 			axis.Materials[0].GeometryBuffer = buffer;	
-			axis.Materials[0].Pass = RenderPass.Normal;
+			axis.Materials[0].Pass = RenderPass.Solid;
 
 			AddChild(axis);
 			
