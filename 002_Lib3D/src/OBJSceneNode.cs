@@ -26,13 +26,10 @@ namespace Lib3D
             var library = new Dictionary<string, Material>();
             Material current = Materials[0];
 
-            foreach (string rawLine in File.ReadAllLines(file))
+            foreach (var line in ReadLines(file))
             {
-                string line = rawLine.Trim();
-                string[] parts = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
-                if (parts.Length == 0) continue;
-
-                string rest = line.Substring(parts[0].Length).Trim();
+                string[] parts = line.Key;
+                string rest = line.Value;
                 switch (parts[0])
                 {
                     case "v":
@@ -70,13 +67,10 @@ namespace Lib3D
         {
             Material material = null;
 
-            foreach (string rawLine in File.ReadAllLines(file))
+            foreach (var line in ReadLines(file))
             {
-                string line = rawLine.Trim();
-                string[] parts = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
-                if (parts.Length == 0) continue;
-
-                string rest = line.Substring(parts[0].Length).Trim();
+                string[] parts = line.Key;
+                string rest = line.Value;
                 switch (parts[0])
                 {
                     case "newmtl":
@@ -100,6 +94,21 @@ namespace Lib3D
                         material.Texture = loader.Get(Path.Combine(folder, rest));
                         break;
                 }
+            }
+        }
+
+        /// <summary>
+        /// Each non-empty line of a file as its words, paired with the rest of the line after the
+        /// first word.
+        /// </summary>
+        private static IEnumerable<KeyValuePair<string[], string>> ReadLines(string file)
+        {
+            foreach (string rawLine in File.ReadAllLines(file))
+            {
+                string line = rawLine.Trim();
+                string[] parts = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+                if (parts.Length != 0)
+                    yield return new KeyValuePair<string[], string>(parts, line.Substring(parts[0].Length).Trim());
             }
         }
 
