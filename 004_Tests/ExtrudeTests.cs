@@ -104,6 +104,7 @@ namespace Tests
             Assert.Same(Scene2D, Scene2D.GraphicsSystem.RootNode);
             Assert.Same(Scene3D, Scene3D.GraphicsSystem.RootNode);
             Assert.Equal(3, Scene2D.Count());
+            Assert.Equal(2, Scene3D.OfType<LightSceneNode>().Count());
             Assert.True(Ui.Get<Timer>(_Form, "_Timer").Enabled);
         }
 
@@ -243,7 +244,7 @@ namespace Tests
         [Fact]
         public void ExtrudeCapsCoverAConcaveOutlineExactly()
         {
-            Extrude("p 0_0 2_0 2_1 1_1 1_2 0_2", 1, 0.01);
+            Extrude("p 0_0 2_3 4_0 4_4 0_4", 1, 0.01);
 
             foreach (double side in new[] { 1.0, -1.0 })
             {
@@ -258,8 +259,17 @@ namespace Tests
                     area += triangle;
                 }
 
-                Assert.Equal(3, area, 9);
+                Assert.Equal(10, area, 9);
             }
+        }
+
+        [Fact]
+        public void OutlinesOfOneAndTwoPointsExtrudeToWallsWithoutCaps()
+        {
+            Extrude("p 5_5 p 0_0 10_0", 10, 0.01);
+
+            Assert.Equal(12, Mesh.Indices.Count);
+            Assert.All(Mesh.Vertices, v => Assert.Equal(0, v.Normal.Y));
         }
 
         [Fact]

@@ -122,17 +122,17 @@ namespace Lib3D
             for (int i = 1; i != parts.Length; ++i)
                 corners.Add(parts[i].Split('/'));
 
-            Vector3 a = _Positions[Index(corners[0][0], _Positions.Count)];
-            Vector3 b = _Positions[Index(corners[1][0], _Positions.Count)];
-            Vector3 c = _Positions[Index(corners[2][0], _Positions.Count)];
+            Vector3 a = _Positions[Index(corners[0][0])];
+            Vector3 b = _Positions[Index(corners[1][0])];
+            Vector3 c = _Positions[Index(corners[2][0])];
             Vector3 faceNormal = Vector3.Normalize(Vector3.Cross(b - a, c - a));
 
             int first = buffer.Vertices.Count;
             foreach (string[] corner in corners)
             {
-                Vector2 texCoord = corner.Length > 1 && corner[1].Length != 0 ? _TexCoords[Index(corner[1], _TexCoords.Count)] : new Vector2();
-                Vector3 normal = corner.Length > 2 && corner[2].Length != 0 ? _Normals[Index(corner[2], _Normals.Count)] : faceNormal;
-                buffer.Vertices.Add(new Vertex(_Positions[Index(corner[0], _Positions.Count)], normal, texCoord));
+                Vector2 texCoord = corner.Length > 1 && corner[1].Length != 0 ? _TexCoords[Index(corner[1])] : new Vector2();
+                Vector3 normal = corner.Length > 2 && corner[2].Length != 0 ? _Normals[Index(corner[2])] : faceNormal;
+                buffer.Vertices.Add(new Vertex(_Positions[Index(corner[0])], normal, texCoord));
             }
 
             for (int i = 1; i + 1 < corners.Count; ++i)
@@ -140,12 +140,11 @@ namespace Lib3D
         }
 
         /// <summary>
-        /// OBJ indices count from 1, or back from the end when negative.
+        /// OBJ indices count from 1.
         /// </summary>
-        private static int Index(string text, int count)
+        private static int Index(string text)
         {
-            int index = int.Parse(text, CultureInfo.InvariantCulture);
-            return index < 0 ? count + index : index - 1;
+            return int.Parse(text, CultureInfo.InvariantCulture) - 1;
         }
 
         private static Vector4 Color(string[] parts)
