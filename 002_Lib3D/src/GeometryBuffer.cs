@@ -48,15 +48,12 @@ namespace Lib3D
 
         /// <summary>
         /// Appends the closed prism of an outline: point (x, y) stands at (x, 0, y) and
-        /// (x, height, y). Normals face out and front faces wind counter-clockwise seen from outside.
+        /// (x, height, y). The outline has a negative area, as Scene3D hands it, so it winds
+        /// counter-clockwise seen from above since outline Y becomes Z; normals then face out and
+        /// front faces wind counter-clockwise seen from outside.
         /// </summary>
-        public void Extrude(List<Vector2> points, double height)
+        public void Extrude(List<Vector2> outline, double height)
         {
-            // Wind the outline counter-clockwise seen from above, which is a negative area in
-            // outline coordinates since outline Y becomes Z.
-            var outline = new List<Vector2>(points);
-            if (SignedArea(outline) > 0) outline.Reverse();
-
             int count = outline.Count;
             Vector3 up = new Vector3(0, height, 0);
             for (int i = 0; i != count; ++i)
@@ -121,15 +118,6 @@ namespace Lib3D
         {
             Vertices.Add(new Vertex(position, normal, new Vector2()));
             return Vertices.Count - 1;
-        }
-
-        private static double SignedArea(List<Vector2> points)
-        {
-            double area = 0;
-            for (int i = 0; i != points.Count; ++i)
-                area += Cross(new Vector2(), points[i], points[(i + 1) % points.Count]);
-
-            return area / 2;
         }
 
         /// <summary>
