@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Drawing2D;
+using System.Linq;
 using System.Windows.Forms;
 
 namespace Lib3D
@@ -74,9 +75,9 @@ namespace Lib3D
                             if (material.Enabled && material.Pass == pass)
                                 AddPrimitives(material, node.Value, lights, lightPositions, primitives);
 
-                    // Far to near, so nearer primitives paint over farther ones.
-                    primitives.Sort((a, b) => b.Depth.CompareTo(a.Depth));
-                    foreach (Primitive primitive in primitives)
+                    // Far to near, so nearer primitives paint over farther ones; at equal depth in
+                    // tree order, so that Extrude's axes lie over its grid.
+                    foreach (Primitive primitive in primitives.OrderByDescending(p => p.Depth))
                         primitive.Draw(graphics);
                 }
 
