@@ -1,4 +1,3 @@
-using System;
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
@@ -52,7 +51,8 @@ namespace Tests
         [Fact]
         public void ACloneOfScene2DTakesLoadedPolygonsInItsOwnLayers()
         {
-            string file = Path.Combine(Path.GetTempPath(), "lib3d-" + Guid.NewGuid() + ".poly");
+            string folder = Ui.DataFolder();
+            string file = Path.Combine(folder, "outline.poly");
             File.WriteAllLines(file, new[] { "p", "0 0", "1 0", "0 1" });
             using (var view = new PictureBox { Size = new Size(500, 300) })
             {
@@ -66,7 +66,7 @@ namespace Tests
                 Assert.Empty(scene.Last);
                 Assert.Empty(clone.Last.Previous);
             }
-            File.Delete(file);
+            Directory.Delete(folder, true);
         }
     }
 }

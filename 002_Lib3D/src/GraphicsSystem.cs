@@ -67,13 +67,14 @@ namespace Lib3D
                     lightPositions.Add(node.Value * light.Position);
                 }
 
+                Matrix viewProjection = Camera.ProjectionMatrix * Camera.ViewMatrix;
                 foreach (RenderPass pass in Enum.GetValues(typeof(RenderPass)))
                 {
                     var primitives = new List<Primitive>();
                     foreach (var node in nodes)
                         foreach (Material material in node.Key.Materials)
                             if (material.Enabled && material.Pass == pass)
-                                AddPrimitives(material, node.Value, lights, lightPositions, primitives);
+                                AddPrimitives(material, node.Value, viewProjection, lights, lightPositions, primitives);
 
                     // Far to near, so nearer primitives paint over farther ones; at equal depth in
                     // tree order, so that Extrude's axes lie over its grid.
@@ -82,7 +83,7 @@ namespace Lib3D
                 }
 
                 foreach (var node in nodes)
-                    if (node.Key.DrawBounds) DrawBox(graphics, node.Key, node.Value);
+                    if (node.Key.DrawBounds) DrawBox(graphics, node.Key, node.Value, viewProjection);
             }
 
             using (Graphics graphics = ViewControl.CreateGraphics())
@@ -116,7 +117,7 @@ namespace Lib3D
             return Math.Abs(p.Z) <= 1;
         }
 
-        private void AddPrimitives(Material material, Matrix world, List<LightSceneNode> lights, List<Vector3> lightPositions, List<Primitive> primitives)
+        private void AddPrimitives(Material material, Matrix world, Matrix viewProjection, List<LightSceneNode> lights, List<Vector3> lightPositions, List<Primitive> primitives)
         {
             GeometryBuffer buffer = material.GeometryBuffer;
             int corners = buffer.PrimitiveType == PrimitiveType.Points ? 1
@@ -124,7 +125,7 @@ namespace Lib3D
                         : buffer.PrimitiveType == PrimitiveType.Triangles ? 3 : 0;
             if (corners == 0) return;
 
-            Matrix worldViewProjection = Camera.ProjectionMatrix * Camera.ViewMatrix * world;
+            Matrix worldViewProjection = viewProjection * world;
             for (int i = 0; i + corners <= buffer.Indices.Count; i += corners)
             {
                 var primitive = new Primitive { Material = material, Points = new PointF[corners], Vertices = new Vertex[corners] };
@@ -181,13 +182,13 @@ namespace Lib3D
             return new Vector4(diffuse.X * light.X, diffuse.Y * light.Y, diffuse.Z * light.Z, diffuse.W);
         }
 
-        private void DrawBox(Graphics graphics, SceneNode node, Matrix world)
+        private void DrawBox(Graphics graphics, SceneNode node, Matrix world, Matrix viewProjection)
         {
             node.CalcBounds();
             AABBox box = node.Bounds;
             if (box.IsEmpty) return;
 
-            Matrix worldViewProjection = Camera.ProjectionMatrix * Camera.ViewMatrix * world;
+            Matrix worldViewProjection = viewProjection * world;
             var corners = new PointF[8];
             bool visible = true;
             for (int i = 0; i != 8; ++i)
