@@ -42,6 +42,10 @@ namespace Tests
             Assert.Equal(-1, new Plane(new Vector3(1, 0, 0), -2).Classify(box));
             Assert.Equal(0, new Plane(new Vector3(1, 0, 0), -0.5).Classify(box));
 
+            var x2 = new Plane(new Vector3(2, 0, 0), new Vector3(2, 1, 0), new Vector3(2, 0, 1));
+            Assert.Equal(1, x2.Classify(box));
+            Assert.Equal(2, x2.ISect(new Ray { Origin = new Vector3(0, 0.5, 0.5), Direction = new Vector3(1, 0, 0) }));
+
             Assert.Equal(2, box.ISect(new Ray { Origin = new Vector3(0.5, 0.5, -2), Direction = new Vector3(0, 0, 1) }));
             Assert.Null(box.ISect(new Ray { Origin = new Vector3(0.5, 0.5, -2), Direction = new Vector3(0, 0, -1) }));
             Assert.Null(box.ISect(new Ray { Origin = new Vector3(2, 0.5, -2), Direction = new Vector3(0, 0, 1) }));

@@ -27,7 +27,7 @@ namespace Lib3D
             // The normal comes from the cross product of two edges, so the point order sets which
             // side it faces.
             Normal = Vector3.Normalize(Vector3.Cross(c - b, b - a));
-            D = Vector3.Dot(a, Normal);
+            D = -Vector3.Dot(a, Normal);
         }
 
         public void Normalize()
