@@ -78,10 +78,11 @@ namespace Extrude
 
         private void _ExtrudeButton_Click(object sender, EventArgs e)
         {
-            // Parsing uses the current culture and throws FormatException on text such as an empty
-            // box, which is not caught here.
-            double height = double.Parse(_ExtHeightText.Text);
-            double scale = double.Parse(_TexScaleText.Text);
+            // Parsing uses the current culture; text that is not a number, such as an empty box,
+            // extrudes nothing.
+            double height, scale;
+            if (!double.TryParse(_ExtHeightText.Text, out height) || !double.TryParse(_TexScaleText.Text, out scale))
+                return;
 
             // The 2D scene writes its extruded model into the 3D scene, so the 3D scene must exist
             // before this runs.

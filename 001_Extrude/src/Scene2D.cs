@@ -252,8 +252,8 @@ namespace Extrude
 				else if (this.Button == MouseButtons.Right)
 				{
 					// _Zoom is the half-height of the visible area, so dragging down by 10 pixels
-					// widens the view by 100 units each way.
-					_Zoom += delta.Y * 10;
+					// widens the view by 100 units each way; it shrinks to one grid cell at the least.
+					_Zoom = Math.Max(_Zoom + delta.Y * 10, GridSize);
 				}
 				SetProjection();
 			}

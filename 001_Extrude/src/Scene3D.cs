@@ -85,10 +85,10 @@ namespace Extrude
 				}
 				else
 				{
-					// Right-drag dollies toward or away from the target in fixed 20-unit steps;
-					// only the sign of the vertical movement matters.
+					// Right-drag dollies toward or away from the target in fixed 20-unit steps, stopping
+					// at the near plane's distance; only the sign of the vertical movement matters.
 					Vector3 target = Camera.Position - Camera.Target;
-					target = Vector3.Normalize(target) * (target.Length() + Math.Sign(delta.Y)*20);
+					target = Vector3.Normalize(target) * Math.Max(target.Length() + Math.Sign(delta.Y)*20, Camera.NearPlane);
 					Camera.Position = Camera.Target + target;
 				}
 			}
