@@ -318,8 +318,7 @@ namespace Extrude
 			buffer.Indices = new List<int>(GridDim*4);
 			
 			int index = 0;
-			int i = 0;
-			for (; i != GridDim; ++i)
+			for (int i = 0; i != GridDim; ++i)
 			{
 				double pos = min + i*GridSize;
 				// Each step adds one line along Z and one along X, 4 vertices and 4 indices in
