@@ -84,11 +84,11 @@ namespace Extrude
 
             for (int index = 0; index != Points.Count; index++)
             {
-                var i0 = Points[index];
-                var i1 = Points[(index + 1) % Points.Count];
+                var p0 = Points[index];
+                var p1 = Points[(index + 1) % Points.Count];
 
-                area += i0.X * i1.Y;
-                area -= i0.Y * i1.X;
+                area += p0.X * p1.Y;
+                area -= p0.Y * p1.X;
             }
 
             return area * 0.5;

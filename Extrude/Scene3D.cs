@@ -87,9 +87,9 @@ namespace Extrude
 				{
 					// Right-drag dollies toward or away from the target in fixed 20-unit steps, stopping
 					// at the near plane's distance; only the sign of the vertical movement matters.
-					Vector3 target = Camera.Position - Camera.Target;
-					target = Vector3.Normalize(target) * Math.Max(target.Length() + Math.Sign(delta.Y)*20, Camera.NearPlane);
-					Camera.Position = Camera.Target + target;
+					Vector3 offset = Camera.Position - Camera.Target;
+					offset = Vector3.Normalize(offset) * Math.Max(offset.Length() + Math.Sign(delta.Y)*20, Camera.NearPlane);
+					Camera.Position = Camera.Target + offset;
 				}
 			}
 		}
